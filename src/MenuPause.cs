@@ -16,18 +16,22 @@ public class MenuPause : MonoBehaviour
 	
 	private void PlayClick(Button button, Vector3 pointer) 
 	{		
+		InGameGUI.Instance.ContinueClick(button, pointer);
 	}
 	
 	private void BuyClick(Button button, Vector3 pointer) 
 	{		
+		InGameGUI.Instance.ShopClick(button, pointer);
 	}
 	
 	private void LevelsClick(Button button, Vector3 pointer) 
 	{		
+		InGameGUI.Instance.LevelSelectClick(button, pointer);
 	}
 	
 	private void RetryClick(Button button, Vector3 pointer) 
 	{		
+		InGameGUI.Instance.RetryClick(button, pointer);
 	}
 	
 	// Update is called once per frame

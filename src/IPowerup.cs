@@ -1,0 +1,10 @@
+public interface IPowerup
+{
+	void Destroy();
+	void Use();
+	void Cancel();
+	bool IsDepleted();
+	bool IsUsable();
+	bool IsBeingUsed();
+	bool WasUsed();
+}

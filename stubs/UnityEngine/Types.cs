@@ -1,0 +1,122 @@
+// Stand-in for the game engine's API: touches, keys, yield instructions, attributes and saved preferences.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum TouchPhase
+	{
+		Began,
+		Moved,
+		Stationary,
+		Ended,
+		Canceled
+	}
+
+	public struct Touch
+	{
+		public Vector2 position;
+		public TouchPhase phase;
+		public int fingerId;
+
+		public Touch(Vector2 position, TouchPhase phase, int fingerId = 0)
+		{
+			this.position = position;
+			this.phase = phase;
+			this.fingerId = fingerId;
+		}
+	}
+
+	public enum KeyCode
+	{
+		Escape = 27
+	}
+
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver
+	}
+
+	public class WaitForSeconds
+	{
+		internal float m_seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			m_seconds = seconds;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class RangeAttribute : Attribute
+	{
+		public RangeAttribute(float min, float max)
+		{
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		internal Type m_type;
+
+		public RequireComponent(Type type)
+		{
+			m_type = type;
+		}
+	}
+
+	public static class PlayerPrefs
+	{
+		private static Dictionary<string, object> _values = new Dictionary<string, object>();
+		private static string _path;
+
+		public static int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		public static float GetFloat(string key, float defaultValue = 0) => _values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		public static string GetString(string key, string defaultValue = "") => _values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		public static void SetInt(string key, int value) => _values[key] = value;
+		public static void SetFloat(string key, float value) => _values[key] = value;
+		public static void SetString(string key, string value) => _values[key] = value;
+		public static bool HasKey(string key) => _values.ContainsKey(key);
+		public static void DeleteAll() => _values.Clear();
+		public static IEnumerable<string> Entries => _values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + " = " + Text(p.Value)).ToArray();
+
+		public static void Save()
+		{
+			if (_path != null)
+			{
+				File.WriteAllLines(_path, _values.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + p.Key + "\t" + Text(p.Value)));
+			}
+		}
+
+		public static void Load(string path)
+		{
+			_path = path;
+			if (File.Exists(path))
+			{
+				foreach (string line in File.ReadAllLines(path))
+				{
+					string[] part = line.Split('\t', 3);
+					_values[part[1]] = part[0] == "i" ? int.Parse(part[2], CultureInfo.InvariantCulture) : part[0] == "f" ? float.Parse(part[2], CultureInfo.InvariantCulture) : part[2];
+				}
+			}
+		}
+
+		internal static void Reset()
+		{
+			_values.Clear();
+			_path = null;
+		}
+
+		private static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
+	}
+}
