@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static string LoadedScene { get; private set; } = "";
 		public static bool Quitted { get; internal set; }
 
-		public static bool IsPrefab(GameObject go) => go.m_asset;
 		public static void RegisterScene(string name, Action builder) => _scenes[name] = builder;
 		public static void SetTouches(params Touch[] touches) => _touches = touches;
 		public static void SetKeyUp(KeyCode key) => _keys.Add(key);
