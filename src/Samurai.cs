@@ -219,6 +219,7 @@ public class Samurai : Character
 
   public override void eliminate()
   {
+    RestoreTime();
     base.eliminate();
   }
 
