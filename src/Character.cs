@@ -166,7 +166,7 @@ public class Character : HitterAbstract
 		return true;
 	}
 
-	protected bool UIOverlap(Vector2 screenPosition)
+	public static bool UIOverlap(Vector2 screenPosition)
 	{
 		foreach (Camera cam in Camera.allCameras)
 		{

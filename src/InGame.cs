@@ -61,7 +61,7 @@ public class InGame : MonoBehaviour
 		{
 			foreach (Touch touch in Input.touches)
 			{
-				if (touch.phase == TouchPhase.Ended && !UIOverlap(touch.position))
+				if (touch.phase == TouchPhase.Ended && !Character.UIOverlap(touch.position))
 				{
 					_pwpAirstrike.Use(touch.position);
 					InGameGUI.Instance.throwAirstrike();
@@ -97,19 +97,6 @@ public class InGame : MonoBehaviour
 				InGameGUI.Instance.LoseGame();
 			}
 		}
-	}
-
-	private bool UIOverlap(Vector2 screenPosition)
-	{
-		foreach (Camera cam in Camera.allCameras)
-		{
-			Vector3 worldPoint = cam.ScreenToWorldPoint(screenPosition);
-			if (Physics2D.OverlapPoint(worldPoint, 1 << LayerMask.NameToLayer("UI")) != null)
-			{
-				return true;
-			}
-		}
-		return false;
 	}
 
 	private void chargeNext()
