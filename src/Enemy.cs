@@ -192,6 +192,11 @@ public class Enemy : HitterAbstract, IHittable
     #region Die and Eliminate Behavior
     public void die()
     {
+        if (_state == STATE_DYING)
+        {
+            return;
+        }
+
         _animator.SetBool("Die", true);
         _state = STATE_DYING;
 

@@ -597,9 +597,12 @@ public class InGameGUI : MonoBehaviour
 	{
 		_showingStore = true;
 
-		TimeBefore = Time.timeScale;
-		
-		Time.timeScale = 0f;
+		if (!_paused)
+		{
+			TimeBefore = Time.timeScale;
+
+			Time.timeScale = 0f;
+		}
 
 		_pause._Enabled = false;
 		_retryInGame._Enabled = false;
@@ -620,9 +623,12 @@ public class InGameGUI : MonoBehaviour
 	{
 		_showingStore = false;
 
-		Time.timeScale = TimeBefore;
+		if (!_paused)
+		{
+			Time.timeScale = TimeBefore;
 
-		TimeBefore = 0;
+			TimeBefore = 0;
+		}
 
 		_storeGUIHandler.closeStore();
 		

@@ -120,6 +120,7 @@ public class InertialDragLevels : MonoBehaviour
 		InitialPosition = Camera.main.WorldToScreenPoint(gameObject.transform.position);
 		
 		StartScreenPoint = new Vector3( Input.mousePosition.x, gameObject.transform.position.y, InitialPosition.z);
+		CurScreenPoint = StartScreenPoint;
 		CurPosition = Camera.main.ScreenToWorldPoint(StartScreenPoint);
 		Offset = gameObject.transform.position - CurPosition;
 	}
@@ -157,6 +158,7 @@ public class InertialDragLevels : MonoBehaviour
 			_dragging = false;
 			_centerCurrentPage = true;
 		}
+		CurScreenPoint = StartScreenPoint;
 	}
 	
 	private void CreateLevelGrid()

@@ -72,6 +72,7 @@ public class PwpFat : MonoBehaviour, IPowerup
     public void Use(Character character)
     {
         m_using = true;
+        m_characters = new GameObject[] { character.gameObject };
 
         if (character.rigidbody2D != null)
         {

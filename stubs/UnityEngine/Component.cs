@@ -8,13 +8,12 @@ namespace UnityEngine
 	{
 		internal GameObject m_go;
 
-		public GameObject gameObject => m_go;
-		public Transform transform => m_go.transform;
-		public Rigidbody2D rigidbody2D => m_go.rigidbody2D;
-		public Collider2D collider2D => m_go.collider2D;
-		public AudioSource audio => m_go.audio;
-		public GUIText guiText => m_go.guiText;
-		public Camera camera => m_go.camera;
+		public GameObject gameObject { get { return m_go; } }
+		public Transform transform { get { return m_go.transform; } }
+		public Rigidbody2D rigidbody2D { get { return m_go.rigidbody2D; } }
+		public Collider2D collider2D { get { return m_go.collider2D; } }
+		public AudioSource audio { get { return m_go.audio; } }
+		public GUIText guiText { get { return m_go.guiText; } }
 
 		public override string name
 		{
@@ -24,16 +23,33 @@ namespace UnityEngine
 
 		public string tag
 		{
-			get { return m_go.tag; }
 			set { m_go.tag = value; }
 		}
 
-		public bool CompareTag(string tag) => m_go.tag == tag;
-		public T GetComponent<T>() => m_go.GetComponent<T>();
-		public T[] GetComponents<T>() => m_go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>();
-		public void SendMessage(string methodName, SendMessageOptions options) => m_go.SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_go.SendMessage(methodName, value, options);
+		public bool CompareTag(string tag)
+		{
+			return m_go.tag == tag;
+		}
+
+		public T GetComponent<T>()
+		{
+			return m_go.GetComponent<T>();
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return m_go.GetComponents<T>();
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return m_go.GetComponentInChildren<T>();
+		}
+
+		public void SendMessage(string methodName)
+		{
+			m_go.SendMessage(methodName);
+		}
 	}
 
 	public class Behaviour : Component
@@ -48,9 +64,20 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public void Invoke(string methodName, float time) => Host._timers.Add(new Timer(this, null, methodName, time));
-		public void StartCoroutine(IEnumerator routine) => Host.Step(this, routine);
-		internal override void Begin() => Host.Send(this, "Start");
+		public void Invoke(string methodName, float time)
+		{
+			Host._timers.Add(new Timer(this, null, methodName, time));
+		}
+
+		public void StartCoroutine(IEnumerator routine)
+		{
+			Host.Step(this, routine);
+		}
+
+		internal override void Begin()
+		{
+			Host.Send(this, "Start");
+		}
 	}
 
 	public class Transform : Component, IEnumerable
@@ -66,14 +93,7 @@ namespace UnityEngine
 
 		public Vector3 localPosition
 		{
-			get { return m_position; }
 			set { m_position = value; }
-		}
-
-		public Quaternion localRotation
-		{
-			get { return m_rotation; }
-			set { m_rotation = value; }
 		}
 
 		public Vector3 localScale
@@ -123,15 +143,23 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root => m_parent == null ? this : m_parent.root;
-		public int childCount => m_children.Count;
-		public Transform GetChild(int index) => m_children[index];
-		public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
-		public Vector3 lossyScale => m_parent == null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale);
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-		public Vector3 TransformDirection(float x, float y, float z) => rotation * new Vector3(x, y, z);
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		public Vector3 lossyScale
+		{
+			get { return m_parent == null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale); }
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return m_children.ToArray().GetEnumerator();
+		}
+
+		public Vector3 TransformDirection(float x, float y, float z)
+		{
+			return rotation * new Vector3(x, y, z);
+		}
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
@@ -155,6 +183,9 @@ namespace UnityEngine
 			p?.m_children.Add(this);
 		}
 
-		private static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
+		private static Vector3 Divide(Vector3 a, Vector3 b)
+		{
+			return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
+		}
 	}
 }

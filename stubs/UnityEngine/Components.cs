@@ -8,11 +8,18 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5, depth;
-		public bool orthographic = true;
 
-		public float aspect => (float)Screen.width / Screen.height;
-		public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
-		public static Camera[] allCameras => Host.Components<Camera>().Where(c => c.enabled).ToArray();
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+		public static Camera main
+		{
+			get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
+		}
+
+		public static Camera[] allCameras
+		{
+			get { return Host.Components<Camera>().Where(c => c.enabled).ToArray(); }
+		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
@@ -26,8 +33,15 @@ namespace UnityEngine
 			return new Vector3(((p.x - c.x) / (orthographicSize * aspect) + 1) * Screen.width / 2, ((p.y - c.y) / orthographicSize + 1) * Screen.height / 2, p.z - c.z);
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-		public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), Vector3.forward);
+		public Vector3 ScreenToViewportPoint(Vector3 p)
+		{
+			return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+		}
+
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			return new Ray { origin = ScreenToWorldPoint(new Vector3(p.x, p.y, 0)) };
+		}
 	}
 
 	public class AudioClip : Object
@@ -59,16 +73,23 @@ namespace UnityEngine
 			}
 		}
 
-		public void Stop() => isPlaying = false;
+		public void Stop()
+		{
+			isPlaying = false;
+		}
 	}
 
 	public class Animator : Behaviour
 	{
 		[SerializeField]
 		internal List<ClipEvent> m_events = new List<ClipEvent>();
+
 		private Dictionary<string, float> m_values = new Dictionary<string, float>();
 
-		public void SetTrigger(string name) => SetBool(name, true);
+		public void SetTrigger(string name)
+		{
+			SetBool(name, true);
+		}
 
 		public void SetBool(string name, bool value)
 		{
@@ -79,12 +100,35 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetFloat(string name, float value) => m_values[name] = value;
-		public void SetInteger(string name, int value) => m_values[name] = value;
-		public float GetFloat(string name) => m_values.TryGetValue(name, out float value) ? value : 0;
-		public bool GetBool(string name) => GetFloat(name) != 0;
-		public int GetInteger(string name) => (int)GetFloat(name);
-		internal override void Begin() => Fire(null);
+		public void SetFloat(string name, float value)
+		{
+			m_values[name] = value;
+		}
+
+		public void SetInteger(string name, int value)
+		{
+			m_values[name] = value;
+		}
+
+		public float GetFloat(string name)
+		{
+			return m_values.TryGetValue(name, out float value) ? value : 0;
+		}
+
+		public bool GetBool(string name)
+		{
+			return GetFloat(name) != 0;
+		}
+
+		public int GetInteger(string name)
+		{
+			return (int)GetFloat(name);
+		}
+
+		internal override void Begin()
+		{
+			Fire(null);
+		}
 
 		private void Fire(string parameter)
 		{
@@ -108,19 +152,19 @@ namespace UnityEngine
 	public class SpriteRenderer : Behaviour
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
+		public Color color = new Color { a = 1 };
 	}
 
 	public class Sprite : Object
 	{
-		public Rect rect = new Rect(0, 0, 100, 100), textureRect = new Rect(0, 0, 100, 100);
-		public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
+		public Rect rect = new Rect { width = 100 }, textureRect = new Rect { width = 100 };
+		public Bounds bounds = new Bounds { size = Vector3.one };
 	}
 
 	public class TextMesh : Component
 	{
 		public string text;
-		public Color color = Color.white;
+		public Color color = new Color { a = 1 };
 	}
 
 	public class GUIText : Behaviour
@@ -134,40 +178,16 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r, g, b, a;
-
-		public Color(float r, float g, float b, float a = 1)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
-		public static Color white => new Color(1, 1, 1);
+		public float a;
 	}
 
 	public struct Rect
 	{
-		public float x, y, width, height;
-
-		public Rect(float x, float y, float width, float height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
+		public float width;
 	}
 
 	public struct Bounds
 	{
-		public Vector3 center, size;
-
-		public Bounds(Vector3 center, Vector3 size)
-		{
-			this.center = center;
-			this.size = size;
-		}
+		public Vector3 size;
 	}
 }

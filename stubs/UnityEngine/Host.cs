@@ -27,15 +27,34 @@ namespace UnityEngine
 		private static Touch[] _touches = new Touch[0];
 		private static List<KeyCode> _keys = new List<KeyCode>();
 
-		public static IEnumerable<GameObject> SceneObjects => _objects.ToArray();
+		public static IEnumerable<GameObject> SceneObjects { get { return _objects.ToArray(); } }
 		public static string LoadedScene { get; private set; } = "";
 		public static bool Quitted { get; internal set; }
 
-		public static void RegisterScene(string name, Action builder) => _scenes[name] = builder;
-		public static void SetTouches(params Touch[] touches) => _touches = touches;
-		public static void SetKeyUp(KeyCode key) => _keys.Add(key);
-		public static void NameLayer(int layer, string name) => _layers[name] = layer;
-		public static void AddClipEvent(Animator animator, string parameter, float delay, string method) => animator.m_events.Add(new ClipEvent { m_parameter = parameter, m_delay = delay, m_method = method });
+		public static void RegisterScene(string name, Action builder)
+		{
+			_scenes[name] = builder;
+		}
+
+		public static void SetTouches(params Touch[] touches)
+		{
+			_touches = touches;
+		}
+
+		public static void SetKeyUp(KeyCode key)
+		{
+			_keys.Add(key);
+		}
+
+		public static void NameLayer(int layer, string name)
+		{
+			_layers[name] = layer;
+		}
+
+		public static void AddClipEvent(Animator animator, string parameter, float delay, string method)
+		{
+			animator.m_events.Add(new ClipEvent { m_parameter = parameter, m_delay = delay, m_method = method });
+		}
 
 		public static GameObject NewPrefab(string name)
 		{
@@ -100,7 +119,6 @@ namespace UnityEngine
 			_frame++;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			_time += Time.deltaTime;
-			Time.time = (float)_time;
 			Input._touches = _touches;
 			Input._keys = _keys;
 			_touches = new Touch[0];
@@ -149,8 +167,15 @@ namespace UnityEngine
 			}
 		}
 
-		internal static GameObject[] Live() => _objects.Where(g => g.activeInHierarchy).ToArray();
-		internal static T[] Components<T>() => Live().SelectMany(g => g.m_components).OfType<T>().ToArray();
+		internal static GameObject[] Live()
+		{
+			return _objects.Where(g => g.activeInHierarchy).ToArray();
+		}
+
+		internal static T[] Components<T>()
+		{
+			return Live().SelectMany(g => g.m_components).OfType<T>().ToArray();
+		}
 
 		internal static void MakeAsset(GameObject go)
 		{
@@ -336,7 +361,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float deltaTime, time, timeScale = 1, fixedDeltaTime = 0.02f;
+		public static float deltaTime, timeScale = 1, fixedDeltaTime = 0.02f;
 	}
 
 	public static class Input
@@ -344,21 +369,28 @@ namespace UnityEngine
 		internal static Touch[] _touches = new Touch[0];
 		internal static List<KeyCode> _keys = new List<KeyCode>();
 		public static Vector3 mousePosition;
-		public static Touch[] touches => _touches;
-		public static int touchCount => _touches.Length;
-		public static bool GetKeyUp(KeyCode key) => _keys.Contains(key);
+		public static Touch[] touches { get { return _touches; } }
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return _keys.Contains(key);
+		}
 	}
 
 	public static class Screen
 	{
-		public static int width => 800;
-		public static int height => 480;
+		public static int width { get { return 800; } }
+		public static int height { get { return 480; } }
 	}
 
 	public static class Application
 	{
-		public static string loadedLevelName => Host.LoadedScene;
-		public static void LoadLevel(string name) => Host._load = name;
+		public static string loadedLevelName { get { return Host.LoadedScene; } }
+
+		public static void LoadLevel(string name)
+		{
+			Host._load = name;
+		}
 
 		public static void Quit()
 		{
@@ -369,7 +401,10 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) => Host.Output.WriteLine("log: " + message);
+		public static void Log(object message)
+		{
+			Host.Output.WriteLine("log: " + message);
+		}
 
 		public static void DrawLine(Vector3 start, Vector3 end)
 		{

@@ -25,13 +25,35 @@ namespace UnityEngine
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 
-		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => o != null;
-		public override bool Equals(object o) => (o == null || o is Object) && this == (Object)o;
-		public override int GetHashCode() => base.GetHashCode();
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
 
-		public static Object Instantiate(Object original) => Clone(original, false, Vector3.zero, Quaternion.identity);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, true, position, rotation);
+		public static implicit operator bool(Object o)
+		{
+			return o != null;
+		}
+
+		public override bool Equals(object o)
+		{
+			return (o == null || o is Object) && this == (Object)o;
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+
+		public static Object Instantiate(Object original)
+		{
+			return Clone(original, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Clone(original, true, position, rotation);
+		}
 
 		public static void Destroy(Object obj)
 		{
@@ -46,8 +68,15 @@ namespace UnityEngine
 			((target as GameObject) ?? ((Component)target).gameObject).m_keep = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object => Host.Components<T>();
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return FindObjectsOfType<T>().FirstOrDefault();
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return Host.Components<T>();
+		}
 
 		private static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
 		{
@@ -144,28 +173,46 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject(string name = "New Game Object")
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_transform = (Transform)Attach(typeof(Transform));
 			Host._objects.Add(this);
 		}
 
-		public GameObject gameObject => this;
-		public Transform transform => m_transform;
-		public bool activeSelf => m_active;
-		public bool activeInHierarchy => m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
-		public Rigidbody2D rigidbody2D => GetComponent<Rigidbody2D>();
-		public Collider2D collider2D => GetComponent<Collider2D>();
-		public AudioSource audio => GetComponent<AudioSource>();
-		public GUIText guiText => GetComponent<GUIText>();
-		public Camera camera => GetComponent<Camera>();
+		public GameObject gameObject { get { return this; } }
+		public Transform transform { get { return m_transform; } }
+		public bool activeSelf { get { return m_active; } }
+		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
+		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
 
-		public static GameObject Find(string name) => Host.Live().FirstOrDefault(g => g.name == name);
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Live().Where(g => g.tag == tag).ToArray();
+		public bool activeInHierarchy
+		{
+			get { return m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
+		}
 
-		public bool CompareTag(string tag) => this.tag == tag;
+		public static GameObject Find(string name)
+		{
+			return Host.Live().FirstOrDefault(g => g.name == name);
+		}
+
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			return FindGameObjectsWithTag(tag).FirstOrDefault();
+		}
+
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			return Host.Live().Where(g => g.tag == tag).ToArray();
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return this.tag == tag;
+		}
 
 		public void SetActive(bool value)
 		{
@@ -176,7 +223,10 @@ namespace UnityEngine
 			}
 		}
 
-		public T AddComponent<T>() where T : Component => (T)Add(typeof(T));
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)Add(typeof(T));
+		}
 
 		internal Component Add(Type type)
 		{
@@ -207,7 +257,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		private bool CanWake => !Host._building && !m_asset && activeInHierarchy;
+		private bool CanWake { get { return !Host._building && !m_asset && activeInHierarchy; } }
 
 		internal void Wake(bool deep)
 		{
@@ -228,8 +278,15 @@ namespace UnityEngine
 			}
 		}
 
-		public T GetComponent<T>() => m_components.OfType<T>().FirstOrDefault();
-		public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
+		public T GetComponent<T>()
+		{
+			return m_components.OfType<T>().FirstOrDefault();
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return m_components.OfType<T>().ToArray();
+		}
 
 		public T GetComponentInChildren<T>()
 		{
@@ -248,9 +305,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value = null)
 		{
 			foreach (MonoBehaviour m in GetComponents<MonoBehaviour>())
 			{

@@ -10,7 +10,7 @@ namespace UnityEngine
 		internal static HashSet<int> _ignored = new HashSet<int>();
 		internal static HashSet<(Collider2D, Collider2D)> _contacts = new HashSet<(Collider2D, Collider2D)>();
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
 			int key = System.Math.Min(layer1, layer2) * 32 + System.Math.Max(layer1, layer2);
 			if (ignore)
@@ -23,9 +23,20 @@ namespace UnityEngine
 			}
 		}
 
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = -5) => OverlapCircle(point, 0, layerMask);
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -5) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -5) => Colliders(layerMask).Where(c => c.Hits(point, radius)).ToArray();
+		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+		{
+			return OverlapCircle(point, 0, layerMask);
+		}
+
+		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
+		{
+			return OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
+		}
+
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -5)
+		{
+			return Colliders(layerMask).Where(c => c.Hits(point, radius)).ToArray();
+		}
 
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask = -5)
 		{
@@ -42,7 +53,7 @@ namespace UnityEngine
 				{
 					if (c.Hits(origin + d * s, 0))
 					{
-						hits.Add(new RaycastHit2D { collider = c, point = origin + d * s, distance = s });
+						hits.Add(new RaycastHit2D { collider = c, distance = s });
 						break;
 					}
 				}
@@ -50,7 +61,10 @@ namespace UnityEngine
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
-		internal static List<Collider2D> Colliders(int mask) => Host.Components<Collider2D>().Where(c => c.enabled && (mask >> c.gameObject.layer & 1) != 0).ToList();
+		internal static List<Collider2D> Colliders(int mask)
+		{
+			return Host.Components<Collider2D>().Where(c => c.enabled && (mask >> c.gameObject.layer & 1) != 0).ToList();
+		}
 
 		internal static void Step()
 		{
@@ -125,8 +139,6 @@ namespace UnityEngine
 			self.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D
 			{
 				gameObject = other.gameObject,
-				collider = other,
-				rigidbody = body,
 				relativeVelocity = (body != null ? body.velocity : Vector2.zero) - (self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector2.zero)
 			});
 		}
@@ -134,7 +146,10 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public static int NameToLayer(string layerName) => Host._layers.TryGetValue(layerName, out int layer) ? layer : -1;
+		public static int NameToLayer(string layerName)
+		{
+			return Host._layers.TryGetValue(layerName, out int layer) ? layer : -1;
+		}
 	}
 
 	public class Rigidbody2D : Component
@@ -151,7 +166,10 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddForceAtPosition(Vector2 force, Vector2 position) => AddForce(force);
+		public void AddForceAtPosition(Vector2 force, Vector2 position)
+		{
+			AddForce(force);
+		}
 	}
 
 	public abstract class Collider2D : Behaviour
@@ -175,26 +193,34 @@ namespace UnityEngine
 			}
 		}
 
-		internal Vector2 Center => transform.TransformPoint(center);
-		internal float Scale => Mathf.Abs(transform.lossyScale.x);
+		internal Vector2 Center { get { return transform.TransformPoint(center); } }
+		internal float Scale { get { return Mathf.Abs(transform.lossyScale.x); } }
 		internal abstract float Bound { get; }
 		internal abstract Vector2 Closest(Vector2 point);
-		internal bool Hits(Vector2 point, float radius) => (point - Closest(point)).magnitude <= radius + 1e-5f;
+
+		internal bool Hits(Vector2 point, float radius)
+		{
+			return (point - Closest(point)).magnitude <= radius + 1e-5f;
+		}
 	}
 
 	public class CircleCollider2D : Collider2D
 	{
 		public float radius = 0.5f;
 
-		internal override float Bound => radius * Scale;
-		internal override Vector2 Closest(Vector2 point) => Center + Vector2.ClampMagnitude(point - Center, Bound);
+		internal override float Bound { get { return radius * Scale; } }
+
+		internal override Vector2 Closest(Vector2 point)
+		{
+			return Center + Vector2.ClampMagnitude(point - Center, Bound);
+		}
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = Vector2.one;
 
-		internal override float Bound => (size * Scale / 2).magnitude;
+		internal override float Bound { get { return (size * Scale / 2).magnitude; } }
 
 		internal override Vector2 Closest(Vector2 point)
 		{
@@ -214,15 +240,12 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public GameObject gameObject;
-		public Collider2D collider;
-		public Rigidbody2D rigidbody;
 		public Vector2 relativeVelocity;
 	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
 		public float distance;
 	}
 }

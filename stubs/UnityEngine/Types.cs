@@ -12,8 +12,7 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public struct Touch
@@ -33,12 +32,6 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		Escape = 27
-	}
-
-	public enum SendMessageOptions
-	{
-		RequireReceiver,
-		DontRequireReceiver
 	}
 
 	public class WaitForSeconds
@@ -80,15 +73,20 @@ namespace UnityEngine
 		private static Dictionary<string, object> _values = new Dictionary<string, object>();
 		private static string _path;
 
-		public static int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => _values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => _values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static void SetInt(string key, int value) => _values[key] = value;
-		public static void SetFloat(string key, float value) => _values[key] = value;
-		public static void SetString(string key, string value) => _values[key] = value;
-		public static bool HasKey(string key) => _values.ContainsKey(key);
-		public static void DeleteAll() => _values.Clear();
-		public static IEnumerable<string> Entries => _values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + " = " + Text(p.Value)).ToArray();
+		public static IEnumerable<string> Entries
+		{
+			get { return _values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + " = " + Text(p.Value)).ToArray(); }
+		}
+
+		public static int GetInt(string key, int defaultValue = 0)
+		{
+			return _values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			_values[key] = value;
+		}
 
 		public static void Save()
 		{
@@ -117,6 +115,9 @@ namespace UnityEngine
 			_path = null;
 		}
 
-		private static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
+		private static string Text(object value)
+		{
+			return Convert.ToString(value, CultureInfo.InvariantCulture);
+		}
 	}
 }
