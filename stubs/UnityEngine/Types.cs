@@ -70,17 +70,17 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		private static Dictionary<string, object> _values = new Dictionary<string, object>();
+		private static Dictionary<string, int> _values = new Dictionary<string, int>();
 		private static string _path;
 
 		public static IEnumerable<string> Entries
 		{
-			get { return _values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + " = " + Text(p.Value)).ToArray(); }
+			get { return _values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + " = " + p.Value).ToArray(); }
 		}
 
 		public static int GetInt(string key, int defaultValue = 0)
 		{
-			return _values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+			return _values.TryGetValue(key, out int value) ? value : defaultValue;
 		}
 
 		public static void SetInt(string key, int value)
@@ -92,7 +92,7 @@ namespace UnityEngine
 		{
 			if (_path != null)
 			{
-				File.WriteAllLines(_path, _values.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + p.Key + "\t" + Text(p.Value)));
+				File.WriteAllLines(_path, _values.Select(p => p.Key + "\t" + p.Value));
 			}
 		}
 
@@ -103,8 +103,8 @@ namespace UnityEngine
 			{
 				foreach (string line in File.ReadAllLines(path))
 				{
-					string[] part = line.Split('\t', 3);
-					_values[part[1]] = part[0] == "i" ? int.Parse(part[2], CultureInfo.InvariantCulture) : part[0] == "f" ? float.Parse(part[2], CultureInfo.InvariantCulture) : part[2];
+					string[] part = line.Split('\t');
+					_values[part[0]] = int.Parse(part[1], CultureInfo.InvariantCulture);
 				}
 			}
 		}
@@ -113,11 +113,6 @@ namespace UnityEngine
 		{
 			_values.Clear();
 			_path = null;
-		}
-
-		private static string Text(object value)
-		{
-			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 	}
 }
