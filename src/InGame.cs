@@ -65,6 +65,7 @@ public class InGame : MonoBehaviour
 				{
 					_pwpAirstrike.Use(touch.position);
 					InGameGUI.Instance.throwAirstrike();
+					returnCamera(2f);
 					_pwpAirstrike = null;
 					break;
 				}
@@ -78,7 +79,7 @@ public class InGame : MonoBehaviour
 			chargeNext();
 			if (_cameraMain.transform.position != _cameraStart)
 			{
-				iTween.MoveTo(_cameraMain.gameObject, iTween.Hash("position", _cameraStart, "time", 1f));
+				returnCamera(0f);
 			}
 		}
 
@@ -160,6 +161,11 @@ public class InGame : MonoBehaviour
 		ScoreLabel label = (ScoreLabel)Instantiate(_scoreLabelPRFB, position, _scoreLabelPRFB.transform.rotation);
 		label._Score = score;
 		InGameGUI.Instance.updateScore(_score);
+	}
+
+	private void returnCamera(float delay)
+	{
+		iTween.MoveTo(_cameraMain.gameObject, iTween.Hash("position", _cameraStart, "time", 1f, "delay", delay));
 	}
 
 	public void panCameraToObstaclesPosition()

@@ -237,6 +237,8 @@ public class JobTests
 		Assert.Equal(6f, Camera.main.transform.position.x, 2);
 		Assert.Equal(3f, Play.find("Mountains").transform.position.x, 2);
 		Assert.Equal(4.8f, Play.find("Clouds").transform.position.x, 2);
+		play.run("tap 400 100", "wait 4");
+		Assert.Equal(0f, Camera.main.transform.position.x, 2);
 	}
 
 	[Fact]
