@@ -600,7 +600,7 @@ public class InGameGUI : MonoBehaviour
 		if (!_paused)
 		{
 			TimeBefore = Time.timeScale;
-
+		
 			Time.timeScale = 0f;
 		}
 
