@@ -69,7 +69,7 @@ public class Background : MonoBehaviour
 
     private void Awake()
     {
-        m_dtPosition = transform.position;
+        m_dtPosition = (Target == null) ? transform.position : Target.position;
     }
 
     private void Update()

@@ -121,6 +121,7 @@ public class ButtonCounter : Button
 			if (Number > 0)
 			{
 				_counter.SetActive(true);
+				_counter.GetComponentInChildren<TextMesh>().text = _number.ToString();
 			}
 		}
 	}

@@ -151,7 +151,7 @@ public class Enemy : HitterAbstract, IHittable
     }
     private void stopHurting()
     {
-        if (!_hurt)
+        if (_hurt)
         {
             _hurt = false;
             _animator.SetBool("Hurt", false);
@@ -192,7 +192,7 @@ public class Enemy : HitterAbstract, IHittable
     #region Die and Eliminate Behavior
     public void die()
     {
-        if (_state == STATE_DYING)
+        if (_state == STATE_DYING || _state == STATE_ELIMINATED)
         {
             return;
         }

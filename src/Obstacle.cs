@@ -156,7 +156,7 @@ public class Obstacle : HitterAbstract, IHittable
   public void die()
   {
     // Guards against paying the death reward twice.
-    if (_state != STATE_DYING)
+    if (_state != STATE_DYING && _state != STATE_ELIMINATED)
     {
       _durability = 0;
       _animator.SetFloat("Durability", 0);

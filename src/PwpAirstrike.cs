@@ -72,8 +72,8 @@ public class PwpAirstrike : MonoBehaviour, IPowerup
 	public void Use(Vector3 touchPosition)
 	{
 		Use(
-			LaunchPosition(Input.mousePosition),
-			Camera.main.ScreenToWorldPoint(Input.mousePosition)
+			LaunchPosition(touchPosition),
+			Camera.main.ScreenToWorldPoint(touchPosition)
 			);
 	}
 

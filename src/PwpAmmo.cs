@@ -44,6 +44,13 @@ public class PwpAmmo : MonoBehaviour, IPowerup
 
 		Character[] existing = FindObjectsOfType<Character>();
 
+		// Without an ammo type already in scene there is nothing to give
+		if (System.Array.Find(m_ammo, a => System.Array.Exists(existing, c => c.GetType() == a.GetType())) == null)
+		{
+			m_using = false;
+			return;
+		}
+
 		// Gets an ammo of a type which is already in scene
 		Character character;
 		bool sameType;
@@ -80,7 +87,7 @@ public class PwpAmmo : MonoBehaviour, IPowerup
 				// O comportamento foi corrigido posicionando o projetil acima do chão
 				if (direction.x == 0)
 				{
-					position.y -= 1.1f; // aproximadamente o tamanho do raio do projetil, entao eh posicionado acima do chão
+					position.y += 1.1f; // aproximadamente o tamanho do raio do projetil, entao eh posicionado acima do chão
 				}
 			}
 			else

@@ -139,9 +139,8 @@ public class Samurai : Character
     // returns after the whole ring. Invoke and WaitForSeconds both count scaled time, so slow
     // motion stretches this in real seconds.
     ChangeTime(m_timeMotion);
+    _attacking = true;
     Invoke("RestoreTime", delay);
-
-    m_blastHistory.Clear();
 
     if (m_debug)
       Invoke("ClearRay", 16);
@@ -176,7 +175,10 @@ public class Samurai : Character
           bool canBlast = !m_blastHistory.Contains(hit);
 
           if (canBlast)
+          {
             hit.hit(damage);
+            m_blastHistory.Add(hit);
+          }
         }
       }
     }
@@ -202,13 +204,16 @@ public class Samurai : Character
 
   protected virtual void ChangeTime( float scale )
   {
-    // Saves the scale in force so RestoreTime returns to it rather than to a fixed 1.
-    m_previousTime = Time.timeScale;
+    // Saves the scale in force, unless an attack already slowed it, so RestoreTime returns to it
+    // rather than to a fixed 1.
+    if (!_attacking)
+      m_previousTime = Time.timeScale;
     Time.timeScale = scale;
   }
 
   protected virtual void RestoreTime()
   {
+    _attacking = false;
     Time.timeScale = m_previousTime;
   }
 

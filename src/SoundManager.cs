@@ -36,8 +36,8 @@ public class SoundManager : MonoBehaviour
 
   public void playSound(AudioClip audioClip, int channel = 1, bool looped = false)
   {
-    // Channel numbers of 16 or more fall back to channel 1.
-    if (channel >= 16)
+    // Channel numbers past the created channels fall back to channel 1.
+    if (channel >= _audioChannels.Length)
       channel = 1;
     AudioSource a = _audioChannels[channel];
     a.Stop();

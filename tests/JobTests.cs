@@ -121,6 +121,25 @@ public class JobTests
 		string split = play.run("wait 4", "drag 160 144 150 134", "wait 0.3", "tap 400 300", "show");
 		Assert.Contains("sound: cluster-split on Cluster", split);
 		Assert.Contains("ClusterBullet(Clone)", split);
+
+		play = new Play();
+		play.level(1, 1);
+		Samurai samurai = Play.find("Samurai").GetComponent<Samurai>();
+		RuleTests.set(samurai, "m_charges", 2);
+		play.run("drag 160 144 126 110", "wait 0.3", "tap 400 300");
+		samurai.hurt();
+		Assert.Contains("sound: samurai-attack on Samurai", play.run("tap 400 300"));
+		play.run("wait 20");
+		Assert.Equal(1f, Time.timeScale);
+
+		play = new Play();
+		play.level(1, 1);
+		samurai = Play.find("Samurai").GetComponent<Samurai>();
+		RuleTests.set(samurai, "m_attackDamage", 5f);
+		samurai._State = 5;
+		Play.find("Enemy2").transform.position = new Vector3(-3, -2, 0);
+		play.run("tap 400 300", "wait 5");
+		Assert.Equal(15f, RuleTests.durability("Enemy2"));
 	}
 
 	[Fact]
@@ -211,6 +230,17 @@ public class JobTests
 		play.run("wait 8");
 		Assert.Equal(1f, samurai.localScale.x, 3);
 		Assert.Equal(1f, samurai.GetComponent<Rigidbody2D>().mass, 3);
+
+		play = new Play();
+		play.level(1, 1);
+		play.run("click Powerups", "wait 1");
+		foreach (Character character in Object.FindObjectsOfType<Character>())
+		{
+			Object.Destroy(character.gameObject);
+		}
+		string clicked = null;
+		Assert.True(System.Threading.Tasks.Task.Run(() => clicked = play.run("click PwpExtraCat")).Wait(5000));
+		Assert.DoesNotContain("powerup-spawn", clicked);
 	}
 
 	[Fact]

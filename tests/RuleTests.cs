@@ -7,10 +7,15 @@ using Xunit;
 
 public class RuleTests
 {
-	private static float durability(string name)
+	public static float durability(string name)
 	{
 		Component hitter = Play.find(name).GetComponent<HitterAbstract>();
 		return (float)hitter.GetType().GetField("_durability", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hitter);
+	}
+
+	public static void set(Object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	private static Transform counter(string button)
@@ -173,16 +178,22 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void enemyKillPaysOnce()
+	public void enemyAndObstacleKillPaysOnce()
 	{
 		Play play = new Play();
 		play.level(1, 1);
 		Enemy enemy = Play.find("Enemy1").GetComponent<Enemy>();
 		enemy.hit(25);
 		enemy.hit(5);
+		enemy.SendMessage("eliminate");
+		enemy.hit(5);
+		Obstacle obstacle = Play.find("Obstacle1").GetComponent<Obstacle>();
+		obstacle.hit(40);
+		obstacle.hit(40);
 		play.run("wait 1");
 		Assert.Null(Play.find("Enemy1"));
-		Assert.Equal("5000", Play.find("Score").GetComponent<TextMesh>().text);
+		Assert.Null(Play.find("Obstacle1"));
+		Assert.Equal("5500", Play.find("Score").GetComponent<TextMesh>().text);
 	}
 
 	[Fact]
