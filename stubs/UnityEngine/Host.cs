@@ -82,6 +82,7 @@ namespace UnityEngine
 			_keys.Clear();
 			Input.mousePosition = Vector3.zero;
 			_load = null;
+			_fixed = 0;
 			Random.seed = 0;
 			LoadedScene = "";
 			Quitted = false;
