@@ -65,7 +65,7 @@ public class Cluster : Character
 	
 	public override void hurt ()
 	{
-		if(_State == 5 && m_charges > 0)
+		if(_State == StateEnum.Special && m_charges > 0)
 		{
 			Fire();
 			m_charges--;
@@ -75,8 +75,8 @@ public class Cluster : Character
 
 	void OnPointerDown(Vector2 position, int touchId)
 	{
-		if(_State == 5 && m_charges > 0 
-		   && !UIOverlap(position) && _State == 5)
+		if(_State == StateEnum.Special && m_charges > 0 
+		   && !UIOverlap(position) && _State == StateEnum.Special)
 		{
 			Fire();
 			m_charges--;
@@ -164,6 +164,6 @@ public class Cluster : Character
 
     public override bool SpecialUsed()
     {
-        return _State == 5 && m_charges > 0 ? false : true;
+        return _State == StateEnum.Special && m_charges > 0 ? false : true;
     }
 }

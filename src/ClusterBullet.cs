@@ -19,9 +19,9 @@ public class ClusterBullet : Character
 
 	public override void die ()
 	{
-		if(_State != 7)
+		if(_State != StateEnum.Dying)
 		{
-			_State = 7;
+			_State = StateEnum.Dying;
 			Animator.SetTrigger("Die");
 		}
 	}

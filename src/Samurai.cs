@@ -82,9 +82,9 @@ public class Samurai : Character
 
   void OnPointerDown(Vector2 position, int touchId)
   {
-    // Attacks only while _State equals 5, a charge remains and UIOverlap reports nothing under the
+    // Attacks only while _State is Special, a charge remains and UIOverlap reports nothing under the
     // finger.
-    if (_State == 5)
+    if (_State == StateEnum.Special)
       if (m_charges > 0)
         if (UIOverlap(position) == false)
         {
@@ -241,8 +241,8 @@ public class Samurai : Character
 
   public override bool SpecialUsed()
   {
-    // Reports the special as used unless _State is 5 and charges remain.
-    if (_State == 5)
+    // Reports the special as used unless _State is Special and charges remain.
+    if (_State == StateEnum.Special)
       if (m_charges <= 0)
         return true;
       else

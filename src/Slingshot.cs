@@ -185,10 +185,10 @@ public class Slingshot : MonoBehaviour {
   void OnPointerDown(Vector2 point)
   {
     if (_character != null)
-      if (_character._State == 3 || _character._State == 4)
+      if (_character._State == Character.StateEnum.Ready || _character._State == Character.StateEnum.Dragging)
       {
         // The drag starts only when the touch lands on a collider tagged Slingshot on this
-        // object's layer, and only while the character's _State is 3 or 4.
+        // object's layer, and only while the character is Ready or Dragging.
         Vector3 mpos = Camera.main.ScreenToWorldPoint(point);
         Collider2D c2d = Physics2D.OverlapPoint(new Vector2(mpos.x, mpos.y), 1 << this.gameObject.layer);
         if (c2d != null)

@@ -136,7 +136,7 @@ public class JobTests
 		play.level(1, 1);
 		samurai = Play.find("Samurai").GetComponent<Samurai>();
 		RuleTests.set(samurai, "m_attackDamage", 5f);
-		samurai._State = 5;
+		samurai._State = Character.StateEnum.Special;
 		Play.find("Enemy2").transform.position = new Vector3(-3, -2, 0);
 		play.run("tap 400 300", "wait 5");
 		Assert.Equal(15f, RuleTests.durability("Enemy2"));
