@@ -108,7 +108,7 @@ public class Cluster : Character
 
 		Invoke("CollideAgain", 1.0f);
 
-		float factor = Mathf.PI/(2 * (float)m_bulletCount);
+		float factor = Mathf.PI/(2 * m_bulletCount);
 
 		float upCount = 0, downCount = 0;
 		for(int i = 0; i < m_bulletCount; i++)

@@ -717,9 +717,8 @@ public class InGameGUI : MonoBehaviour
 
 	public bool getShowingTutorial()
 	{
-		bool showingTutorial = _tutorialGUIHandler.getShowingTutorial() ||
+		return _tutorialGUIHandler.getShowingTutorial() ||
 			_showingTutorialExtraCat || _showingTutorialAirstrike || _showingTutorialFat;
-		return showingTutorial;
 	}
 
 	public void LevelSelectClick(Button button, Vector3 pointer)

@@ -221,8 +221,7 @@ public class InertialDrag : MonoBehaviour
 	{
 	    float t = _startScreenPoint.x - _currentScreenPoint.x;
 		t = Mathf.Abs(t);
-		bool r= t > _dragThreshold;
-		return r;
+		return t > _dragThreshold;
 	}
 	
 	private IEnumerator YieldDraggingEnd() 

@@ -354,8 +354,7 @@ public class InertialDragLevels : MonoBehaviour
 	{
 	    float t = StartScreenPoint.x - CurScreenPoint.x;
 		t = Mathf.Abs(t);
-		bool r= t > _dragThreshold;
-		return r;
+		return t > _dragThreshold;
 	}
 	
 	private IEnumerator YieldDraggingEnd() 

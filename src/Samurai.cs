@@ -125,7 +125,7 @@ public class Samurai : Character
     float delayDelta = 0;
     // A speed of zero leaves every delay at zero, so all rays fire without spacing.
     if (speed > 0)
-      delayDelta = (float)iterations / speed;
+      delayDelta = iterations / speed;
     for (int i = 0; i < iterations; i++)
     {
       StartCoroutine(Blast(direction, damage, radius, delay));

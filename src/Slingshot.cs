@@ -141,9 +141,7 @@ public class Slingshot : MonoBehaviour {
   Vector2 ClosestPoint(Vector2 point)
   {
     Vector2 dist = (point - _firstPosition).normalized;
-    Vector2 cpoint = _firstPosition;
-    cpoint += dist * _maxDistance;
-    return cpoint;
+    return _firstPosition + dist * _maxDistance;
   }
 
   Vector2 getVelocity(float px, float py)
