@@ -103,7 +103,7 @@ public class PwpAmmo : MonoBehaviour, IPowerup
 		}
 		
 		// Invoque the item on scene
-		Character gobj = ((GameObject) Instantiate(character.gameObject, position, character.transform.rotation)).GetComponent<Character>();
+		Character ammo = ((GameObject) Instantiate(character.gameObject, position, character.transform.rotation)).GetComponent<Character>();
         
 		if (m_animation != null)
 		{
@@ -112,7 +112,7 @@ public class PwpAmmo : MonoBehaviour, IPowerup
 
 		if (InGame.Instance != null)
 		{
-			InGame.Instance.addAmmunition(gobj);
+			InGame.Instance.addAmmunition(ammo);
 		}
 
         if (Market.Store.Instance != null)
