@@ -1,4 +1,4 @@
-// The rules the jobs rest on, driven through the live scenes.
+// The rules the features rest on, driven through the live scenes.
 using System.IO;
 using System.Reflection;
 using Market;

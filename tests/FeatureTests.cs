@@ -1,15 +1,15 @@
-// One test per job of /work/shared/JOBS.md, each driving the player's scenes with typed commands.
+// One test per feature of the game, each driving the player's scenes with typed commands.
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class FeatureTests
 {
 	private static readonly string[] WIN = { "drag 160 144 126 110", "wait 4", "drag 160 144 120 108", "wait 4" };
 	private static readonly string[] WEAK = { "drag 160 144 150 134", "wait 4" };
 
 	[Fact]
-	public void job01StartAndMainMenu()
+	public void startAndMainMenu()
 	{
 		Play play = new Play();
 		Assert.StartsWith("scene: MenuMain", play.Output.ToString());
@@ -21,7 +21,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job02StoreInMenus()
+	public void storeInMenus()
 	{
 		Play play = new Play();
 		play.run("click Buy");
@@ -37,7 +37,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job03SoundSwitch()
+	public void soundSwitch()
 	{
 		Play play = new Play();
 		play.run("click Sound");
@@ -53,7 +53,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job04WorldSelect()
+	public void worldSelect()
 	{
 		Play play = new Play();
 		Assert.Contains("scene: MenuMain", play.run("click Play", "click Back"));
@@ -65,7 +65,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job05LevelSelect()
+	public void levelSelect()
 	{
 		Play play = new Play();
 		PlayerPrefs.SetInt("Level1-2-unlocked", 1);
@@ -81,7 +81,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job06Slingshot()
+	public void slingshot()
 	{
 		Play play = new Play();
 		play.level(1, 1);
@@ -95,7 +95,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job07Hits()
+	public void hits()
 	{
 		Play play = new Play();
 		play.level(1, 1);
@@ -109,7 +109,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job08Specials()
+	public void specials()
 	{
 		Play play = new Play();
 		play.level(1, 1);
@@ -143,7 +143,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job09WinAndLose()
+	public void winAndLose()
 	{
 		Play play = new Play();
 		play.level(1, 1);
@@ -171,7 +171,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job10InGameMenu()
+	public void inGameMenu()
 	{
 		Play play = new Play();
 		play.level(1, 1);
@@ -207,7 +207,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job11Powerups()
+	public void powerups()
 	{
 		Play play = new Play();
 		play.level(1, 1);
@@ -244,7 +244,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job12Tutorials()
+	public void tutorials()
 	{
 		Play play = new Play();
 		play.level(1, 2);
@@ -272,7 +272,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job13AdHooks()
+	public void adHooks()
 	{
 		Play play = new Play();
 		Assert.Contains("log: IxviRo: EnterGame", play.level(1, 1));
@@ -281,7 +281,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job14Displays()
+	public void displays()
 	{
 		Play play = new Play();
 		play.level(1, 1);
@@ -304,7 +304,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job15SoundManager()
+	public void soundManager()
 	{
 		Play play = new Play();
 		AudioSource[] channels = Play.find("GameMain").GetComponents<AudioSource>();
@@ -318,7 +318,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void job16ProgressSurvivesRestart()
+	public void progressSurvivesRestart()
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + ".prefs");
 		try
